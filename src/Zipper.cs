@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Windows.Forms;
@@ -18,23 +19,34 @@ namespace ZipperSpace
         {
             bool ok = false;
 
-            if (File.Exists(zipFilePath))
+            try
             {
-                File.Delete(zipFilePath);
-            }
-
-            using (FileStream fs = new FileStream(zipFilePath, FileMode.Create))
-            {
-                // In Create mode the archive is only complete once disposed.
-                using (ZipArchive zip = new ZipArchive(fs, ZipArchiveMode.Create))
+                // The data file is opened first, so a missing or unreadable one leaves the old
+                // archive in place and is reported below.
+                using (File.OpenRead(xmlFilePath))
                 {
-                    // The entry is named without folders, so extracting puts the file directly in
-                    // the target directory.
-                    zip.CreateEntryFromFile(xmlFilePath, xmlFileName);      // adds file to the root
-                    zip.Dispose();
-                    ok = true;
+                    if (File.Exists(zipFilePath))
+                    {
+                        File.Delete(zipFilePath);
+                    }
+
+                    using (FileStream fs = new FileStream(zipFilePath, FileMode.Create))
+                    {
+                        // In Create mode the archive is only complete once disposed.
+                        using (ZipArchive zip = new ZipArchive(fs, ZipArchiveMode.Create))
+                        {
+                            // The entry is named without folders, so extracting puts the file directly in
+                            // the target directory.
+                            zip.CreateEntryFromFile(xmlFilePath, xmlFileName);      // adds file to the root
+                            zip.Dispose();
+                            ok = true;
+                        }
+                        fs.Close();
+                    }
                 }
-                fs.Close();
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
             }
 
             if (!ok)
@@ -49,13 +61,6 @@ namespace ZipperSpace
         {
             bool ok = true;
 
-            // ExtractToDirectory throws if a file it would write already exists, so the earlier
-            // data file is removed first.
-            if (File.Exists(xmlFilePath))
-            {
-                File.Delete(xmlFilePath);
-            }
-
             using (FileStream fs = new FileStream(zipFilePath, FileMode.Open))
             {
                 // An empty archive file would make ZipArchive throw, so it is reported to the user
@@ -64,6 +69,13 @@ namespace ZipperSpace
                 {
                     using (ZipArchive zip = new ZipArchive(fs, ZipArchiveMode.Read))
                     {
+                        // ExtractToDirectory throws if a file it would write already exists, so the earlier
+                        // data file is removed first, once the archive has opened.
+                        if (File.Exists(xmlFilePath))
+                        {
+                            File.Delete(xmlFilePath);
+                        }
+
                         zip.ExtractToDirectory(xmlFileDir);
                         zip.Dispose();
                     }

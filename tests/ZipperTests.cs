@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -28,7 +29,23 @@ public class ZipperTests
     [Fact]
     public void UncompressOfAnEmptyArchiveWarnsAndReturnsFalse()
     {
-        string zip = Path.GetTempFileName(), shown = null;
+        string zip = Path.GetTempFileName();
+        Assert.Contains("data archive is corrupt or empty", WarningShownWhileFalseIsReturned(() => new Zipper().Uncompress(zip, Path.GetTempPath(), zip + ".xml")));
+    }
+
+    [Fact]
+    public void CompressOfAMissingDataFileWarnsReturnsFalseAndKeepsTheOldArchive()
+    {
+        string zip = Path.GetTempFileName();
+        File.WriteAllText(zip, "old archive");
+
+        Assert.Contains("compression failed", WarningShownWhileFalseIsReturned(() => new Zipper().Compress(zip, zip + ".missing.xml", "data.xml")));
+        Assert.Equal("old archive", File.ReadAllText(zip));
+    }
+
+    static string WarningShownWhileFalseIsReturned(Func<bool> call)
+    {
+        string shown = null;
         var timer = new Timer { Interval = 200 };
         timer.Tick += (sender, e) =>
         {
@@ -40,8 +57,8 @@ public class ZipperTests
         };
         timer.Start();
 
-        Assert.False(new Zipper().Uncompress(zip, Path.GetTempPath(), zip + ".xml"));
+        Assert.False(call());
         timer.Stop();
-        Assert.Contains("data archive is corrupt or empty", shown);
+        return shown;
     }
 }
